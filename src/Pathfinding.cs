@@ -137,9 +137,9 @@ public static class Pathfinding
 	/// <param name="layermask">Filter.</param>
 	public static Vector3 RandomNavCircle(Vector3 origin, float distance, int layermask, bool verify)
 	{
-		// insideUnitCircle lies in x and y, so the cast gives an offset in the vertical x-y plane,
-		// not on the ground plane.
-		Vector3 randomDirection = (Vector3) Random.insideUnitCircle * distance;
+		// The circle lies on the ground plane, in x and z.
+		Vector2 randomCircle = Random.insideUnitCircle * distance;
+		Vector3 randomDirection = new Vector3(randomCircle.x, 0f, randomCircle.y);
 		randomDirection += origin;
 		
 		NavMeshHit navHit;
@@ -152,9 +152,8 @@ public static class Pathfinding
 			
 			while(testPath.status == NavMeshPathStatus.PathPartial || testPath.status == NavMeshPathStatus.PathInvalid)
 			{
-				// Retries sample inside a sphere rather than a circle, so verified results need
-				// not follow the first attempt's shape.
-				randomDirection = Random.insideUnitSphere * distance;
+				randomCircle = Random.insideUnitCircle * distance;
+				randomDirection = new Vector3(randomCircle.x, 0f, randomCircle.y);
 				randomDirection += origin;
 				NavMesh.SamplePosition(randomDirection, out navHit, distance, layermask);
 				NavMesh.CalculatePath(origin, navHit.position, layermask, testPath);

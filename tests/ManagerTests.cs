@@ -37,4 +37,21 @@ public class ManagerTests : SceneTest {
 		Assert.Equal(Agent.AIState.Patrol, far.state);
 		Assert.Equal(Agent.AIState.Chase, chasing.state);
 	}
+
+	[Fact]
+	public void AnAlarmedGuardExitsTheStateItIsLeaving () {
+		GuardScene();
+		Waypoints.Path path = Path(Vector3.zero);
+		Agent guard = Guard("Guard", Vector3.zero, path);
+		guard.state = Agent.AIState.Search;
+		guard.searchPoints = 0;
+		guard.gameObject.SetActive(true);
+		Until(() => output.ToString().Contains("Guard: Entering Patrol State..."));
+
+		Agent caller = Guard("Caller", new Vector3(10f, 0f, 0f), path);
+		caller.state = Agent.AIState.Chase;
+		caller.gameObject.SetActive(true);
+		Until(() => output.ToString().Contains("Guard: Entering Investigation State..."), 1f);
+		Assert.Contains("Guard: Exiting Patrol State...", output.ToString());
+	}
 }

@@ -32,4 +32,12 @@ public class PathfindingTests : SceneTest {
 			Assert.True(Vector3.Distance(origin, point) <= 6f);
 		}
 	}
+
+	[Fact]
+	public void RandomNavCircleSpreadsOverTheGround () {
+		NavMesh.areas.Add(new Rect(-10f, -10f, 20f, 20f));
+		Vector3[] points = Enumerable.Range(0, 30).Select(i => Pathfinding.RandomNavCircle(Vector3.zero, 5f, -1, true)).ToArray();
+		Assert.All(points, p => Assert.True(Vector3.Distance(Vector3.zero, p) <= 5f));
+		Assert.Contains(points, p => System.Math.Abs(p.z) > 1f);
+	}
 }

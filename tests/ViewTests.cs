@@ -67,4 +67,21 @@ public class ViewTests : SceneTest {
 			"DrawWireSphere at (5.0, 0.0, -5.0), radius 15 in " + Color.yellow })
 			Assert.Contains("Gizmos." + line, output.ToString());
 	}
+
+	[Fact]
+	public void EachPathLinkStartsFromThePathColour () {
+		NavMesh.areas.Add(new Rect(-1f, -1f, 12f, 2f));
+		NavMesh.areas.Add(new Rect(20f, -1f, 12f, 2f));
+		Waypoints.Path path = Path(new Vector3(0f, 0f, 0f), new Vector3(25f, 0f, 0f), new Vector3(28f, 0f, 0f), new Vector3(5f, 0f, 0f));
+		path.isLoop = true;
+		path.gameObject.SetActive(true);
+		Engine.DrawGizmos(null);
+
+		foreach (string line in new[] {
+			"DrawLine from (0.0, 0.0, 0.0) to (11.0, 0.0, 0.0) in " + Color.yellow,
+			"DrawLine from (25.0, 0.0, 0.0) to (28.0, 0.0, 0.0) in " + Color.green,
+			"DrawLine from (28.0, 0.0, 0.0) to (20.0, 0.0, 0.0) in " + Color.yellow,
+			"DrawLine from (5.0, 0.0, 0.0) to (0.0, 0.0, 0.0) in " + Color.green })
+			Assert.Contains("Gizmos." + line, output.ToString());
+	}
 }

@@ -63,7 +63,7 @@ namespace AI {
 		/// This only updates fields. The running state coroutine finishes its current pass and
 		/// exits at its next loop check.
 		/// </summary>
-		void ChangeState (AIState newState) {
+		public void ChangeState (AIState newState) {
 			previousState = state;
 			state = newState;
 		}

@@ -25,12 +25,11 @@ namespace AI {
 			Debug.Log(gameObject.name + ": Alarming agents close to " + me.name);
 			
 			foreach(Agent agent in agents) {
-				// Only agents below Chase, other than the caller, respond. Setting state directly
-				// skips ChangeState, so previousState stays unchanged. Their running state
+				// Only agents below Chase, other than the caller, respond. Their running state
 				// coroutine exits at its next loop check.
 				if(Pathfinding.InRange(origin, agent.transform.position, range) && agent.state < Agent.AIState.Chase && agent != me) {
 					agent.lastSoundPosition = origin;
-					agent.state				= Agent.AIState.Investigation;
+					agent.ChangeState(Agent.AIState.Investigation);
 				}
 			}
 		}

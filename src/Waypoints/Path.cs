@@ -87,16 +87,14 @@ namespace Waypoints
 		/// <param name="wps">Waypoints.</param>
 		private void DrawNavMeshPath(List<Transform> wps)
 		{
-			// The colour is set once per draw, so after a red or yellow segment every later
-			// segment keeps that colour. PathComplete never resets it to pathColor.
-			Gizmos.color = pathColor;
-
 			// draw directional navmesh lines
 			for (int i = 0; i < wps.Count; i++)
 			{
 				// don't do calculations on last iteration
 				if (i != wps.Count - 1)
 				{
+					// each link starts from pathColor, then takes its own navmesh status
+					Gizmos.color = pathColor;
 					NavMeshPath path = new NavMeshPath();
 				
 					// -1 is the all-areas mask, so area filters that agents use are ignored here.
@@ -136,6 +134,7 @@ namespace Waypoints
 			// make this a loop path
 			if (isLoop && wps.Count > 0)
 			{
+				Gizmos.color = pathColor;
 				NavMeshPath path = new NavMeshPath();
 				
 				NavMesh.CalculatePath(wps[wps.Count - 1].position, wps[0].position, -1, path);

@@ -40,7 +40,7 @@ namespace UnityEngine {
 
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
 
-		public static implicit operator Vector3 (Vector2 v) => new Vector3(v.x, v.y, 0f);
+		public static Vector2 operator * (Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
 	}
 
 	public struct Quaternion {
