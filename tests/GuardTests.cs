@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using AI;
 using UnityEngine;
 using Xunit;
@@ -9,6 +10,7 @@ public class GuardTests : SceneTest {
 	[Theory]
 	[InlineData(Agent.PatrolMode.Loop, new[] { 0, 1, 2, 3, 0, 1, 2, 3 })]
 	[InlineData(Agent.PatrolMode.PingPong, new[] { 0, 1, 2, 3, 2, 1, 0, 1 })]
+	[InlineData(Agent.PatrolMode.Random, null)]
 	public void PatrolFollowsTheWaypointsInOrder (Agent.PatrolMode mode, int[] order) {
 		GuardScene();
 		Waypoints.Path path = Path(square);
@@ -23,9 +25,12 @@ public class GuardTests : SceneTest {
 			if (at >= 0 && at != last)
 				reached.Add(at);
 			last = at;
-			return reached.Count == order.Length;
+			return reached.Count == (order?.Length ?? 12);
 		});
-		Assert.Equal(order, reached);
+		if (order != null)
+			Assert.Equal(order, reached);
+		else
+			Assert.Equal(4, reached.Distinct().Count());
 	}
 
 	[Fact]

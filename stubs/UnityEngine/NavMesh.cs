@@ -69,9 +69,10 @@ namespace UnityEngine {
 			if (left <= stoppingDistance)
 				return;
 
+			Vector3 way = goal - transform.position;
 			float step = speed * Time.deltaTime;
-			transform.rotation = Quaternion.LookRotation(goal - transform.position);
-			transform.position = step >= left ? goal : transform.position + (goal - transform.position).normalized * step;
+			transform.rotation = Quaternion.LookRotation(way);
+			transform.position = step >= left ? goal : transform.position + way.normalized * step;
 		}
 	}
 }

@@ -36,7 +36,7 @@ namespace UnityEngine {
 			Engine.objects.Add(this);
 		}
 
-		public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+		internal bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
 		/// <summary>Activating wakes the components that have not had their Awake yet.</summary>
 		public void SetActive (bool value) {
@@ -131,7 +131,7 @@ namespace UnityEngine {
 		public RequireComponent (Type requiredComponent) { type = requiredComponent; }
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver }
 
 	public sealed class WaitForSeconds {
 		internal readonly float seconds;
