@@ -17,6 +17,7 @@ public class IntroTests : SceneTest {
 	[InlineData(false)]
 	[InlineData(true)]
 	public void DemoHandsOverToThePlayerOnItsTimerOrAKey (bool key) {
+		Screen.showCursor = true;
 		var player = Inactive("player", Vector3.zero);
 		var demo = Inactive("demo", Vector3.zero);
 		var flyover = new GameObject("flyover camera");
