@@ -77,7 +77,8 @@ static class Program {
 		Console.WriteLine($"Fader: overlay {overlay.width} x {overlay.height} at ({overlay.x}, {overlay.y}) on a {Screen.width} x {Screen.height} screen");
 
 		var demo = Inactive("Demo", new Vector3(12f, 30f, -20f));
-		new GameObject("Flyover Camera").transform.parent = demo.transform;
+		var flyover = new GameObject("Flyover Camera");
+		flyover.transform.parent = demo.transform;
 		demo.AddComponent<Demo>().player = player;
 		demo.GetComponent<Demo>().timer = 1f;
 		demo.SetActive(true);
@@ -107,7 +108,7 @@ static class Program {
 			Engine.Step(frame);
 
 			Report(t, "flyover", player.activeSelf ? (object) true : null,
-				$"the flyover ends: the player is active, the camera active: {demo.transform.Cast<Transform>().First().gameObject.activeSelf}, the cursor shown: {Screen.showCursor}");
+				$"the flyover ends: the player is active, the camera active: {flyover.activeSelf}, the cursor shown: {Screen.showCursor}");
 			foreach (Agent guard in guards) {
 				int waypoint = path.waypoints.FindIndex(w => Vector3.Distance(w.position, guard.transform.position) < 0.01f);
 				Color shown = guard.GetComponent<Projector>().material.color;
