@@ -82,6 +82,9 @@ public class GuardTests : SceneTest {
 		Run(1f);
 		Assert.Equal(holding, guard.transform.position);
 		Assert.Equal(player.transform.position, manager.lastTargetPosition);
+		player.transform.position += (player.transform.position - holding).normalized * 8f;
+		Until(() => Vector3.Distance(guard.transform.position, player.transform.position) <= guard.minAttackDistance, 5f);
+		Assert.Equal(Agent.AIState.Attack, guard.state);
 
 		player.transform.position = new Vector3(0f, 0f, 200f);
 		Until(() => guard.state == Agent.AIState.Chase, 1f);

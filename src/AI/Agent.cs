@@ -69,6 +69,8 @@ namespace AI {
 		}
 
 		void EnterState () {
+			nav.Resume();
+
 			if (useMessages)
 				gameObject.SendMessage("OnStateEnter", state, SendMessageOptions.DontRequireReceiver);
 		}
@@ -332,8 +334,10 @@ namespace AI {
 				if(Pathfinding.InRange(transform.position, lastTargetPosition, maxAttackDistance) && targetInSight) {
 					if(Pathfinding.InRange(transform.position, lastTargetPosition, minAttackDistance))
 						nav.Stop();
-					else
+					else {
+						nav.Resume();
 						nav.SetDestination(lastTargetPosition);
+					}
 				}
 				else
 					ChangeState(AIState.Chase);

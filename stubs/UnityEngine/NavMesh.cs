@@ -52,16 +52,19 @@ namespace UnityEngine {
 		public float stoppingDistance;
 
 		Vector3? destination;
+		bool stopped;
 
 		public void SetDestination (Vector3 target) { destination = target; }
 
-		/// <summary>Halts until the next SetDestination.</summary>
-		public void Stop () { destination = null; }
+		/// <summary>Halts until Resume; a new destination alone does not move it.</summary>
+		public void Stop () { stopped = true; }
+
+		public void Resume () { stopped = false; }
 
 		/// <summary>Moves along its own rectangle toward the destination, facing where it goes.</summary>
 		void Update () {
 			int i = NavMesh.Island(transform.position);
-			if (destination == null || i < 0)
+			if (destination == null || stopped || i < 0)
 				return;
 
 			Vector3 goal = NavMesh.Nearest(NavMesh.areas[i], destination.Value);
