@@ -2,6 +2,9 @@ using UnityEngine;
 
 public static class Pathfinding
 {
+	// Verified sampling gives up after this many tries and gives back the origin.
+	const int maxAttempts = 30;
+
 	//// <summary>
 	/// Determines whether the object is within a certain distance from the target on the x and z axis.
 	/// </summary>
@@ -105,24 +108,27 @@ public static class Pathfinding
 
 		NavMeshHit navHit;
 		// The sample radius equals the search radius, so the hit can lie up to twice the distance
-		// from the origin. The return value of SamplePosition is ignored, so a failed sample
-		// leaves navHit at its default.
-		NavMesh.SamplePosition(randomDirection, out navHit, distance, layermask);
+		// from the origin. A failed sample gives back the origin.
+		if (!NavMesh.SamplePosition(randomDirection, out navHit, distance, layermask))
+			navHit.position = origin;
 
 		if (verify)
 		{
 			NavMeshPath testPath = new NavMeshPath();
 			NavMesh.CalculatePath(origin, navHit.position, layermask, testPath);
 			
-			// This retries until a complete path exists and has no attempt limit, so an origin
-			// with no reachable mesh nearby keeps the frame from ever finishing.
-			while(testPath.status == NavMeshPathStatus.PathPartial || testPath.status == NavMeshPathStatus.PathInvalid)
+			// This retries until a complete path exists, at most maxAttempts times.
+			int attempts = 0;
+			while((testPath.status == NavMeshPathStatus.PathPartial || testPath.status == NavMeshPathStatus.PathInvalid) && attempts++ < maxAttempts)
 			{
 				randomDirection = Random.insideUnitSphere * distance;
 				randomDirection += origin;
 				NavMesh.SamplePosition(randomDirection, out navHit, distance, layermask);
 				NavMesh.CalculatePath(origin, navHit.position, layermask, testPath);
 			}
+
+			if (testPath.status != NavMeshPathStatus.PathComplete)
+				return origin;
 		}
 
 		return navHit.position;
@@ -143,14 +149,16 @@ public static class Pathfinding
 		randomDirection += origin;
 		
 		NavMeshHit navHit;
-		NavMesh.SamplePosition(randomDirection, out navHit, distance, layermask);
+		if (!NavMesh.SamplePosition(randomDirection, out navHit, distance, layermask))
+			navHit.position = origin;
 		
 		if (verify)
 		{
 			NavMeshPath testPath = new NavMeshPath();
 			NavMesh.CalculatePath(origin, navHit.position, layermask, testPath);
 			
-			while(testPath.status == NavMeshPathStatus.PathPartial || testPath.status == NavMeshPathStatus.PathInvalid)
+			int attempts = 0;
+			while((testPath.status == NavMeshPathStatus.PathPartial || testPath.status == NavMeshPathStatus.PathInvalid) && attempts++ < maxAttempts)
 			{
 				randomCircle = Random.insideUnitCircle * distance;
 				randomDirection = new Vector3(randomCircle.x, 0f, randomCircle.y);
@@ -158,6 +166,9 @@ public static class Pathfinding
 				NavMesh.SamplePosition(randomDirection, out navHit, distance, layermask);
 				NavMesh.CalculatePath(origin, navHit.position, layermask, testPath);
 			}
+
+			if (testPath.status != NavMeshPathStatus.PathComplete)
+				return origin;
 		}
 		
 		return navHit.position;

@@ -1,8 +1,17 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
 public class PathfindingTests : SceneTest {
+	/// <summary>Fails, rather than hangs, when the sampling never ends.</summary>
+	static Vector3 Finishes (Func<Vector3> sample) {
+		Task<Vector3> run = Task.Run(sample);
+		Assert.True(run.Wait(5000), "hung");
+		return run.Result;
+	}
+
 	[Fact]
 	public void InRange2DLeavesOutTheHeight () {
 		var origin = Vector3.zero;
@@ -31,6 +40,8 @@ public class PathfindingTests : SceneTest {
 			Assert.InRange(point.x, 2f, 10f);
 			Assert.True(Vector3.Distance(origin, point) <= 6f);
 		}
+		var offTheGround = new Vector3(60f, 0f, 0f);
+		Assert.Equal(offTheGround, Finishes(() => Pathfinding.RandomNavSphere(offTheGround, 6f, -1, true)));
 	}
 
 	[Fact]
@@ -38,6 +49,8 @@ public class PathfindingTests : SceneTest {
 		NavMesh.areas.Add(new Rect(-10f, -10f, 20f, 20f));
 		Vector3[] points = Enumerable.Range(0, 30).Select(i => Pathfinding.RandomNavCircle(Vector3.zero, 5f, -1, true)).ToArray();
 		Assert.All(points, p => Assert.True(Vector3.Distance(Vector3.zero, p) <= 5f));
-		Assert.Contains(points, p => System.Math.Abs(p.z) > 1f);
+		Assert.Contains(points, p => Math.Abs(p.z) > 1f);
+		var offTheGround = new Vector3(60f, 0f, 0f);
+		Assert.Equal(offTheGround, Finishes(() => Pathfinding.RandomNavCircle(offTheGround, 6f, -1, true)));
 	}
 }
