@@ -24,7 +24,8 @@ public class FOV : MonoBehaviour {
 		if(proj == null)
 			proj = gameObject.AddComponent<Projector>();
 		
-		proj.material = projectorMat;
+		// Each projector gets its own copy, so that agents sharing projectorMat keep their own colour.
+		proj.material = new Material(projectorMat);
 		// The cone width follows the agent's sight angle, so this object needs an Agent component.
 		proj.fieldOfView = GetComponent<Agent>().fieldOfView;
 		
@@ -51,9 +52,7 @@ public class FOV : MonoBehaviour {
 			break;
 		}
 		
-		// This sets the colour on the shared material asset, so every projector using it shows the
-		// latest state change.
-		projectorMat.color = c;
+		proj.material.color = c;
 	}
 	
 	void Update () {

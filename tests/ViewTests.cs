@@ -4,7 +4,7 @@ using Xunit;
 
 public class ViewTests : SceneTest {
 	[Fact]
-	public void VisualizersColourTheirOwnCopiesWhileFovsColourTheSharedMaterial () {
+	public void VisualizersAndFovsColourTheirOwnCopiesOfTheMaterial () {
 		GuardScene();
 		Waypoints.Path path = Path(Vector3.zero);
 		var reference = new Material();
@@ -24,6 +24,9 @@ public class ViewTests : SceneTest {
 		fov.lower = 2;
 		withFov.state = Agent.AIState.Search;
 		withFov.gameObject.SetActive(true);
+		Agent patrollingWithFov = Guard("Patrolling with FOV", new Vector3(5f, 0f, 5f), path);
+		patrollingWithFov.gameObject.AddComponent<FOV>().projectorMat = shared;
+		patrollingWithFov.gameObject.SetActive(true);
 		Engine.Step(0.1f);
 
 		Material patrolMat = patrolling.GetComponent<Projector>().material;
@@ -32,8 +35,9 @@ public class ViewTests : SceneTest {
 		Assert.Equal(Color.yellow, searching.GetComponent<Projector>().material.color);
 		Assert.Equal(Color.white, reference.color);
 		Assert.Equal(90f, patrolling.GetComponent<Projector>().fieldOfView);
-		Assert.Same(shared, withFov.GetComponent<Projector>().material);
-		Assert.Equal(Color.yellow, shared.color);
+		Assert.Equal(Color.yellow, withFov.GetComponent<Projector>().material.color);
+		Assert.Equal(Color.blue, patrollingWithFov.GetComponent<Projector>().material.color);
+		Assert.Equal(Color.white, shared.color);
 
 		Assert.Equal(2, withFov.GetComponent<Projector>().ignoreLayers);
 		fov.height = -1f;
