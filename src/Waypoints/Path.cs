@@ -103,9 +103,8 @@ namespace Waypoints
 					// we have a problem!
 					if (path.corners.Length < 2)
 					{
-						// Returning stops drawing every later segment and the loop link, not just
-						// this one.
-						return;
+						// only this link is skipped
+						continue;
 					}
 					
 					switch(path.status)
