@@ -58,15 +58,15 @@ namespace AI {
 			
 			// The cheap distance test runs before the angle and raycast tests.
 			if(target != null && Vector3.Distance(transform.position, target.transform.position) <= sightRange) {
-				Vector3 pos1 = target.transform.position - transform.position;
-				float angle  = Vector3.Angle(pos1, transform.forward);
+				Vector3 toTarget = target.transform.position - transform.position;
+				float angle  = Vector3.Angle(toTarget, transform.forward);
 
 				RaycastHit hit;
 				
 				// fieldOfView is the full cone, so the angle is checked against half of it. The
 				// ray starts one unit up, and its first hit must be the target itself, so any
 				// collider in between blocks sight.
-				if(angle < fieldOfView / 2 && Physics.Raycast(transform.position + transform.up, pos1.normalized, out hit, sightRange) && hit.collider.gameObject == target) {
+				if(angle < fieldOfView / 2 && Physics.Raycast(transform.position + transform.up, toTarget.normalized, out hit, sightRange) && hit.collider.gameObject == target) {
 					found = true;
 					lastTargetPosition = target.transform.position;
 				}
