@@ -1,5 +1,4 @@
 using UnityEngine;
-using AI;
 
 namespace AI {
 	public class Visualizer : MonoBehaviour {
