@@ -5,7 +5,7 @@ public static class Pathfinding
 	// Verified sampling gives up after this many tries and gives back the origin.
 	const int maxAttempts = 30;
 
-	//// <summary>
+	/// <summary>
 	/// Determines whether the object is within a certain distance from the target on the x and z axis.
 	/// </summary>
 	/// <param name="origin">Origin.</param>
